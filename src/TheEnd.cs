@@ -18,8 +18,8 @@ public class TheEnd : MonoBehaviour
         GameManager gm = FindObjectOfType<GameManager>();
         ui = FindObjectOfType<UI>();
 
-        // Language 1 plays the PT ending; every other value plays EN.
-        string trigger = gm.language == 1 ? "endPT" : "endEN";
+        // Portuguese plays the PT ending; every other language plays EN.
+        string trigger = gm.language == GameManager.Language.Portuguese ? "endPT" : "endEN";
         animator.SetTrigger(trigger);
         // The elephant sound is scheduled on this object's AudioSource, independent of the glow
         // timer.
