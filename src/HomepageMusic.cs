@@ -23,7 +23,7 @@ public class HomepageMusic : MonoBehaviour
             {
                 if (SceneManager.GetActiveScene().name != "StartMenu")
                 {
-                    if (SceneManager.GetActiveScene().name != "Homepage")
+                    if (SceneManager.GetActiveScene().name != "HomePage")
                     {
                         if (SceneManager.GetActiveScene().name != "Game")
                         {
