@@ -11,7 +11,7 @@ public class InteractionSequencer : MonoBehaviour
     private bool sequenceBuilt = false;
     private Animator playerAnimator;
 
-    void Start()
+    void Awake()
     {
         playerAnimator = FindObjectOfType<GameManager>().player.GetComponent<Animator>();
     }

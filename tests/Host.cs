@@ -65,6 +65,15 @@ public abstract class Host
         return go.AddComponent<Animator>();
     }
 
+    /// <summary>A source that the scripts play, not on awake.</summary>
+    protected static AudioSource Source(GameObject go, AudioClip clip)
+    {
+        var source = go.AddComponent<AudioSource>();
+        source.clip = clip;
+        source.playOnAwake = false;
+        return source;
+    }
+
     protected static string State(Component c) => c.GetComponent<Animator>().CurrentState;
     protected static bool Glows(Animator a) => a.GetBool("glow");
     protected static void Tap(Component c) => Engine.Tap(Camera.main.WorldToScreenPoint(c.transform.position));
