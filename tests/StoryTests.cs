@@ -305,7 +305,7 @@ public class StoryTests : Host
             dragon = Add<P10Dragon>(dragonGo, "dragon", dragonGo.AddComponent<Animator>());
 
             dancer = Go("Dancer").AddComponent<Animator>();
-            dancer.gameObject.AddComponent<AnimationRandomDelay>();
+            Add<AnimationRandomDelay>(dancer.gameObject, "minDelaySeconds", 1f, "maxDelaySeconds", 1f, "animationTrigger", "yawn");
             fireworks = Go("Fireworks");
             fireworks.SetActive(false);
             dragonButton = Disabled("Dragon button");
@@ -347,6 +347,7 @@ public class StoryTests : Host
         Assert.True(smallPanda.GetBool("dance"));
         Engine.Run(1);
         Assert.Equal("fireworks", State(player));
+        Assert.Equal("dance", State(dancer));
         Assert.True(dragon.transform.position.x > 0);
         page.PandaClick();
         Assert.True(bigPanda.GetBool("jump") && smallPanda.GetBool("hide"));
