@@ -42,7 +42,7 @@ namespace UnityEngine
     {
         internal static Vector3 mouse;
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mouse;
         public static int touchCount => 0;
@@ -53,20 +53,18 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index));
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
 
-        internal static void Press(KeyCode key) { down.Add(key); held.Add(key); }
-        internal static void Release(KeyCode key) { up.Add(key); held.Remove(key); }
+        internal static void Press(KeyCode key) => down.Add(key);
+        internal static void Release(KeyCode key) => up.Add(key);
         internal static void BeginFrame() { down.Clear(); up.Clear(); }
 
         internal static void Clear()
         {
             mouse = Vector3.zero;
-            axes.Clear(); held.Clear(); down.Clear(); up.Clear();
+            axes.Clear(); down.Clear(); up.Clear();
             simulateMouseWithTouches = true;
             gyro = new Gyroscope();
             compass = new Compass();
@@ -130,7 +128,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main =>
@@ -177,8 +174,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -190,7 +185,7 @@ namespace UnityEngine
             hitInfo.distance = float.MaxValue;
             foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
                 if (c.enabled && c.bounds.IntersectRay(ray, out float d) && d < hitInfo.distance)
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
             return hitInfo.collider != null;
         }
     }
@@ -306,15 +301,11 @@ namespace UnityEngine
         public void Stop() => playUntil = oneShotUntil = 0;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
@@ -354,7 +345,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) => values[name] = value;
         public Color GetColor(string name) => values.TryGetValue(name, out var v) ? (Color)v : default;
         public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0f;
-        public Texture GetTexture(string name) => values.TryGetValue(name, out var v) ? (Texture)v : null;
     }
 
     /// <summary>Holds its values; bounds follow the transform and isVisible is whether they overlap Camera.main's view.</summary>
@@ -535,7 +525,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
 
         protected override Vector2 LocalSize => size;
     }

@@ -174,7 +174,6 @@ namespace UnityEngine.Splines
         public readonly List<BezierKnot> Knots = new List<BezierKnot>();
         public bool Closed;
 
-        public int Count => Knots.Count;
         public void Add(BezierKnot knot) => Knots.Add(knot);
 
         private Vector3 Point(int i) => Knots[i % Knots.Count].Position;
@@ -254,7 +253,6 @@ namespace UnityEngine.Splines
         }
 
         public void Play() => IsPlaying = true;
-        public void Pause() => IsPlaying = false;
 
         private void Update()
         {
