@@ -173,8 +173,8 @@ public class StoryTests : Host
     private static ButtonAnimationPair Pair(Button button, Animator animator, string state)
     {
         var pair = new ButtonAnimationPair();
-        typeof(ButtonAnimationPair).GetField("button", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(pair, button);
-        typeof(ButtonAnimationPair).GetField("animationName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(pair, state);
+        Engine.Set(pair, "button", button);
+        Engine.Set(pair, "animationName", state);
         pair.SetAnimator(animator);
         return pair;
     }
