@@ -42,7 +42,7 @@ public class Dwelling : MonoBehaviour
     {
         mover = GetComponent<MoveBetweenTargets>();
         mover.OnReachedTarget += StartDwelling;
-        mover.OnStartedMoving += StopDwelling;
+        mover.OnStartedMoving += CancelDwelling;
 
         // Throws in Start if two overrides share a target index.
         dwellTimesDict = customDwellTimes.ToDictionary(pair => pair.targetIndex, pair => pair.dwellTime);;
@@ -51,7 +51,7 @@ public class Dwelling : MonoBehaviour
     private void OnDestroy()
     {
         mover.OnReachedTarget -= StartDwelling;
-        mover.OnStartedMoving -= StopDwelling;
+        mover.OnStartedMoving -= CancelDwelling;
     }
 
     private void Update()
@@ -102,12 +102,20 @@ public class Dwelling : MonoBehaviour
     }
 
     /// <summary>
-    /// Also runs from OnStartedMoving, which fires OnDwellComplete and advances the target right
-    /// after StartMoving resets it to 0.
+    /// Ends the dwell and fires OnDwellComplete, which advances the mover to its next target.
     /// </summary>
     public void StopDwelling()
     {
         isDwelling = false;
         OnDwellComplete?.Invoke();
+    }
+
+    /// <summary>
+    /// Runs from OnStartedMoving: ends any dwell without completing it, so the mover goes to
+    /// target 0 first.
+    /// </summary>
+    private void CancelDwelling()
+    {
+        isDwelling = false;
     }
 }

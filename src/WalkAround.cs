@@ -162,7 +162,7 @@ public class WalkAround : MonoBehaviour
     {
         float xPos = move ? Mathf.Cos(angle) * circleRadius : positionOffset.x;
         float zPos = move ? Mathf.Sin(angle) * circleRadius : positionOffset.z;
-        positionOffset.Set(xPos, transform.position.y, zPos);
+        positionOffset.Set(xPos, transform.position.y - Target.position.y, zPos);
         transform.position = Target.position + positionOffset;
 
         // The angle moves only after the position is set, so each position uses last frame's

@@ -42,6 +42,9 @@ public class BehaviourTests : Host
         Assert.False(walker.GetComponent<MoveBetweenTargets>().IsMoving);
         Assert.False(walker.GetBool("isWalking"));
         Assert.Equal(-1, walker.transform.localScale.x, 2);
+        walker.GetComponent<MoveBetweenTargets>().StartMoving();
+        Engine.Run(0.6f);
+        Assert.True(Vector3.Distance(new Vector3(2, 0, 0), walker.transform.position) <= 0.1f);
     }
 
     [Fact]
@@ -51,8 +54,8 @@ public class BehaviourTests : Host
         Engine.Load(() =>
         {
             MainCamera();
-            var rock = Go("Rock");
-            var go = Go("Wolf", 2);
+            var rock = Go("Rock", 0, 3);
+            var go = Go("Wolf", 2, 1);
             Source(go, Clip("howl", 5));
             go.AddComponent<Animator>();
             walker = Add<WalkAround>(go, "MoveOnStart", true, "RotationSpeed", 1f, "MaxAngle", 1f, "DelayBetween", 0.5f, "LoopForever", false);
@@ -75,6 +78,7 @@ public class BehaviourTests : Host
         Engine.Run(1.1f);
         Assert.True(stopped);
         Assert.Equal(2, walker.transform.position.x, 1);
+        Assert.Equal(1, walker.transform.position.y);
     }
 
     [Fact]
