@@ -36,12 +36,9 @@ public class AREntity : MonoBehaviour
     private void Awake()
     {
         interactionManager = FindObjectOfType<ARInteractionManager>();
-    }
-
-    private void Start()
-    {
-        // ToDictionary throws on a duplicate action in the inspector list, so each action may have
-        // only one clip.
+        // Built here, before the first OnEnable catches up with active actions and plays their
+        // sounds. ToDictionary throws on a duplicate action in the inspector list, so each action
+        // may have only one clip.
         actionAudio = actionAudioList.ToDictionary(x => x.action, x => x.clip);
     }
 
@@ -203,9 +200,9 @@ public class AREntity : MonoBehaviour
             case Character.Animal:
                 // The zap trigger waits half a second while the effect animates at once.
                 StartCoroutine(DelayedTrigger("zap", 0.5f));
+                effect.SetActive(true);
                 effect.GetComponent<Animator>().SetTrigger("zap");
                 audioSource.Stop();
-                effect.SetActive(true);
                 break;
 
             case Character.Antagonist:

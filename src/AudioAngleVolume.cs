@@ -67,7 +67,8 @@ public class AudioAngleVolume : MonoBehaviour
             audioSource = GetComponent<AudioSource>();
         }
         float r = audioSource.maxDistance;
-        float halfAngle = maxAngleForVolume / 2f;
+        // maxAngleForVolume is measured from the view direction, so it is already the cone's half angle.
+        float halfAngle = maxAngleForVolume;
 
         Gizmos.color = Color.yellow;
 

@@ -36,9 +36,9 @@ public class AudioCustomPlayback : MonoBehaviour
     /// </summary>
     public void PlayClipWithTiming(AudioClip clip, float delay = 0, float startTime = 0)
     {
-        // Returns without playing when there is no source or the component is disabled; a null
-        // clip replays the clip already assigned.
-        if (clip == null && audioSource == null || audioSource == null || !enabled)
+        // Returns without playing when there is no source, no clip at all or the component is
+        // disabled; a null clip replays the clip already assigned.
+        if (audioSource == null || clip == null && audioSource.clip == null || !enabled)
         {
             return;
         }

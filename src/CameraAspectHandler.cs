@@ -44,6 +44,6 @@ public class CameraAspectHandler : MonoBehaviour
             Input.simulateMouseWithTouches = touchToMouse; //Updates touch conversion setting on startup
         }
 
-        Screen.sleepTimeout = allowSleep ? SleepTimeout.NeverSleep : SleepTimeout.SystemSetting;//Ignores auto pause settings when off
+        Screen.sleepTimeout = allowSleep ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep;//Ignores auto pause settings when off
     }
 }

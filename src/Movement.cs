@@ -50,8 +50,9 @@ public class Movement : MonoBehaviour
 
         if (increaseSpeed)
         {
-            // For example, at 0.2 per second, 10 s takes a start speed of 5 to 7.
-            speed += speedIncrease * Time.fixedDeltaTime;
+            // For example, at 0.2 per second, 10 s takes a start speed of 5 to 7, or -5 to -7 after
+            // InvertDirection.
+            speed += Mathf.Sign(speed) * speedIncrease * Time.fixedDeltaTime;
         }
 
         if (shouldJump)

@@ -124,8 +124,8 @@ public class StreetViewCamera : MonoBehaviour
                 }
             }
 
-            // This else-if chain handles at most one left/right key event per frame. Releasing
-            // either key clears rotX.
+            // Each key's press and release are read on their own, so one key can be released in
+            // the frame the other is pressed. Releasing either key clears rotX.
             if (Input.GetKeyDown(KeyCode.LeftArrow))
             {
                 leftKey = true;
@@ -135,7 +135,7 @@ public class StreetViewCamera : MonoBehaviour
                 leftKey = false;
                 rotX = 0;
             }
-            else if (Input.GetKeyDown(KeyCode.RightArrow))
+            if (Input.GetKeyDown(KeyCode.RightArrow))
             {
                 rightKey = true;
             }
@@ -164,7 +164,7 @@ public class StreetViewCamera : MonoBehaviour
                 upKey = false;
                 rotY = 0;
             }
-            else if (Input.GetKeyDown(KeyCode.DownArrow))
+            if (Input.GetKeyDown(KeyCode.DownArrow))
             {
                 downKey = true;
             }

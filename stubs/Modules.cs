@@ -240,8 +240,10 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>An animator that is not active and enabled ignores the trigger.</summary>
         public void SetTrigger(string name)
         {
+            if (!isActiveAndEnabled) return;
             parameters[name] = true;
             CurrentState = name;
         }

@@ -21,13 +21,14 @@ public class ArTests : Host
 
     private AREntity boy, panda, monster;
 
-    private void BuildPage()
+    private void BuildPage(bool boyActive = true)
     {
         Engine.Load(() =>
         {
             new GameObject("Manager").AddComponent<ARInteractionManager>();
             MainCamera();
             boy = Character("Boy", "Boy", -2.5f, CharacterAction.Idle, CharacterAction.PlayInstrument);
+            boy.gameObject.SetActive(boyActive);
             panda = Character("Panda", "Animal", 0, CharacterAction.Idle, CharacterAction.UseFan);
             monster = Character("Monster", "Antagonist", 2.5f, CharacterAction.Idle, CharacterAction.Attack, CharacterAction.RingGong);
         });
@@ -63,6 +64,7 @@ public class ArTests : Host
         Assert.Equal("laugh", State(boy));
         Assert.Equal("zap", State(panda));
         Assert.Equal("faint", State(monster));
+        Assert.Equal("zap", State(panda.transform.GetChild(0)));
     }
 
     [Fact]
@@ -88,12 +90,12 @@ public class ArTests : Host
     [Fact]
     public void ACharacterEnabledLaterCatchesUpWithTheActiveAction()
     {
-        BuildPage();
-        boy.gameObject.SetActive(false);
+        BuildPage(boyActive: false);
         Tap(monster);
         Engine.Run(0.5f);
         boy.gameObject.SetActive(true);
         Assert.Equal("afraid", State(boy));
+        Assert.Equal("Boy Afraid", boy.GetComponent<AudioSource>().clip?.name);
     }
 
     [Fact]

@@ -248,7 +248,7 @@ public class MenuTests : Host
         Assert.Equal(0.82f, wide.rect.width, 2);
         Assert.Equal(0.09f, wide.rect.x, 2);
         Assert.False(Input.simulateMouseWithTouches);
-        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
 
         Screen.SetResolution(1024, 768, true);
         Engine.Load(() => square = Go("Square").AddComponent<Camera>().gameObject.AddComponent<CameraAspectHandler>().GetComponent<Camera>());

@@ -54,8 +54,8 @@ public class PhysicsTests : Host
 
             player = Runner("Player", 0, 0.2f);
             player.tag = "Player";
-            mom = Runner("Mom", 40, 0).GetComponent<Animator>();
-            baby = Runner("Baby", 41, 0).GetComponent<Animator>();
+            mom = Runner("Mom", 40, 0.2f).GetComponent<Animator>();
+            baby = Runner("Baby", 41, 0.2f).GetComponent<Animator>();
             shadow = Go("Shadow", 0, -0.5f);
             Add<ShadowScale>(shadow, "player", player.transform);
 
@@ -148,6 +148,7 @@ public class PhysicsTests : Host
         Assert.True(baby.GetComponent<Movement>().speed < 0);
         Engine.Run(2);
         Assert.True(baby.GetComponent<Movement>().speed > 0);
+        Assert.Equal(mom.GetComponent<Movement>().speed, baby.GetComponent<Movement>().speed, 3);
         Assert.False(restart.gameObject.activeSelf);
         Engine.Run(5);
         Assert.True(restart.gameObject.activeSelf);
