@@ -10,9 +10,8 @@ public class CameraAspectHandler : MonoBehaviour
     // Awake is called when the script instance is being loaded
     private void Awake()
     {
-        float targetNum = ratio; //Normalized to a 2D ratio
-        // Finds current ratio
-        float currentNum = (float)Screen.width / Screen.height / targetNum;
+        // Finds current ratio, normalized to the preferred one
+        float currentNum = (float)Screen.width / Screen.height / ratio;
 
         Camera cam = GetComponent<Camera>();
         Rect cameraRect = cam.rect; //Camera state
@@ -27,13 +26,12 @@ public class CameraAspectHandler : MonoBehaviour
         }
         else //* 4:3 ALTERNATING BLACK BARS ON LEFT/RIGHT
         {
-            // This local hides the ratio field and holds the viewport width. Example: 2340x1080
-            // gives currentNum 1.219, so width 0.82 and x 0.09.
-            float ratio = 1f / currentNum;
+            // Example: 2340x1080 gives currentNum 1.219, so width 0.82 and x 0.09.
+            float viewportWidth = 1f / currentNum;
 
-            cameraRect.width = ratio;
+            cameraRect.width = viewportWidth;
             cameraRect.height = 1f;
-            cameraRect.x = (1f - ratio) / 2f;
+            cameraRect.x = (1f - viewportWidth) / 2f;
             cameraRect.y = 0f;
         }
         // Rect is a struct copy, so it must be assigned back to take effect.

@@ -29,11 +29,10 @@ public class EdgeParallax : MonoBehaviour
         transform.position = new Vector3(camLeftEdge + frontSprite.bounds.size.x / 2, transform.position.y, transform.position.z);
         startAlignmentOffset = transform.position.x - cam.transform.position.x;
 
-        // This is the full visible width, not an edge position.
-        float camRightEdge = cam.orthographicSize * 2 * cam.aspect;
+        float camWidth = cam.orthographicSize * 2 * cam.aspect;
         // Sprite width still hidden after the first screen, less spriteCropRight. For example,
         // width 40, view 17.8 and crop 2 give 20.2.
-        float initialBackgroundRight = frontSprite.bounds.size.x - camRightEdge - spriteCropRight;
+        float initialBackgroundRight = frontSprite.bounds.size.x - camWidth - spriteCropRight;
         // Scroll per unit of level length, clamped to 0..1. For example, 20.2 over a length of 100
         // gives 0.202.
         parallaxFactor = initialBackgroundRight / mgc.levelLength;

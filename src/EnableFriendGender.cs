@@ -9,19 +9,18 @@ public class EnableFriendGender : MonoBehaviour
     void Start()
     {
         GameManager gm = FindObjectOfType<GameManager>();
-        GameObject objToKeepActive;
+        GameObject objToDeactivate;
 
         if (showOppositeGender)
         {
-            // The friend named here is turned off, so the other one stays visible, despite the
-            // variable name.
-            objToKeepActive = gm.gender ? femaleFriend : maleFriend;
+            // The friend named here is turned off, so the other one stays visible.
+            objToDeactivate = gm.gender ? femaleFriend : maleFriend;
         }
         else
         {
-            objToKeepActive = gm.gender ? maleFriend : femaleFriend;
+            objToDeactivate = gm.gender ? maleFriend : femaleFriend;
         }
 
-        objToKeepActive.SetActive(false);
+        objToDeactivate.SetActive(false);
     }
 }

@@ -65,11 +65,11 @@ public class MoveToPosition : MonoBehaviour
 
     private void SetFacingDirection()
     {
-        float directionSign = finalX.position.x - transform.position.x;
+        float moveDir = finalX.position.x - transform.position.x;
         Vector3 newScale = transform.localScale;
         // Only the sign of x scale flips, so the size stays as authored; at zero distance
         // Mathf.Sign gives 1 and the character faces right.
-        newScale.x = Mathf.Sign(directionSign) * Mathf.Abs(newScale.x);
+        newScale.x = Mathf.Sign(moveDir) * Mathf.Abs(newScale.x);
         transform.localScale = newScale;
     }
 

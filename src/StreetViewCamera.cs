@@ -22,7 +22,6 @@ public class StreetViewCamera : MonoBehaviour
     private void Start()
     {
         inputMode = 0;
-        inputMode = 0;
 
         // speedModifier is added once here, so changing it at runtime has no effect.
         speed += speedModifier;
@@ -53,9 +52,9 @@ public class StreetViewCamera : MonoBehaviour
 
         while (elapsedTime < maxDuration)
         {
-            Quaternion Test = Input.gyro.attitude;
+            Quaternion attitude = Input.gyro.attitude;
 
-            if (Test.x != 0 || Test.y != 0 || Test.z != 0 || Test.w != 0)
+            if (attitude.x != 0 || attitude.y != 0 || attitude.z != 0 || attitude.w != 0)
             {
                 Debug.Log("gyro valid value, bye");
                 yield break;
@@ -72,12 +71,12 @@ public class StreetViewCamera : MonoBehaviour
     {
         if (inputMode == 2)
         {
-            GyroModifyCameraNoCompass(); ;
+            GyroModifyCameraNoCompass();
         }
 
         if (inputMode == 1)
         {
-            GyroModifyCamera(); ;
+            GyroModifyCamera();
         }
         else
         {
@@ -188,13 +187,13 @@ public class StreetViewCamera : MonoBehaviour
         {
             // eulerAngles.x is in 0..360. Values of 270 or more are shifted negative so pitch
             // reads around zero, e.g. 350 becomes -10 before the clamp test.
-            float V = Camera.main.transform.rotation.eulerAngles.x;
+            float pitch = Camera.main.transform.rotation.eulerAngles.x;
 
-            if (V >= 270)
-                V -= 360;
+            if (pitch >= 270)
+                pitch -= 360;
 
             // A step that would push pitch past clampAngle either way is dropped for this frame.
-            if (V + rotY < -clampAngle | V + rotY > clampAngle) rotY = 0;
+            if (pitch + rotY < -clampAngle | pitch + rotY > clampAngle) rotY = 0;
 
             Camera.main.transform.Rotate(Vector3.up, rotX);
             // Pitch is applied at half rate.
