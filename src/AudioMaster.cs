@@ -42,15 +42,10 @@ public class AudioMaster : MonoBehaviour
         // at that moment; toggling restores exactly these values.
         gm = FindObjectOfType<GameManager>();
 
-        audioMixer.GetFloat("AmbientVolume", out var a);
-        audioMixer.GetFloat("MusicVolume", out var b);
-        audioMixer.GetFloat("EffectsVolume", out var c);
-        audioMixer.GetFloat("SpeakVolume", out var d);
-
-        ambientBaseVolume = a;
-        musicBaseVolume = b;
-        effectsBaseVolume = c;
-        speakBaseVolume = d;
+        audioMixer.GetFloat("AmbientVolume", out ambientBaseVolume);
+        audioMixer.GetFloat("MusicVolume", out musicBaseVolume);
+        audioMixer.GetFloat("EffectsVolume", out effectsBaseVolume);
+        audioMixer.GetFloat("SpeakVolume", out speakBaseVolume);
     }
 
     /// <summary>

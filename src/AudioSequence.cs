@@ -63,7 +63,7 @@ public class AudioSequence : MonoBehaviour
 
     public AudioClip GetAndNext()
     {
-        AudioClip clip = sequenceItems[(currentIndex)].clip;
+        AudioClip clip = sequenceItems[currentIndex].clip;
         currentIndex = GetNextIndex();
         return clip;
     }

@@ -7,8 +7,8 @@ public class CreditsPage : MonoBehaviour
 
     private void Start()
     {
-        // Language 0 shows the pt page; any other value shows en.
-        if (FindObjectOfType<GameManager>().language == 0)
+        // Portuguese shows the pt page; any other language shows en.
+        if (FindObjectOfType<GameManager>().language == GameManager.Language.Portuguese)
         {
             en.SetActive(false);
             pt.SetActive(true);

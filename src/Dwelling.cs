@@ -45,7 +45,7 @@ public class Dwelling : MonoBehaviour
         mover.OnStartedMoving += CancelDwelling;
 
         // Throws in Start if two overrides share a target index.
-        dwellTimesDict = customDwellTimes.ToDictionary(pair => pair.targetIndex, pair => pair.dwellTime);;
+        dwellTimesDict = customDwellTimes.ToDictionary(pair => pair.targetIndex, pair => pair.dwellTime);
     }
 
     private void OnDestroy()

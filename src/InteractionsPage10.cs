@@ -70,7 +70,7 @@ public class InteractionsPage10 : MonoBehaviour
         // in OnDestroy.
         playerMovement.OnStoppedWalking += DragonGlow;
 
-        // gender true picks the boy player here, while page 11 maps true to the girl photos.
+        // The musician is the friend of the other gender: gender true (a girl player) picks the boy.
         instrumentPlayer = gm.gender ? instrumentBoy : instrumentGirl;
         instrumentPlayer.StartPlaying(true);
 

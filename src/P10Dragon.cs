@@ -27,8 +27,7 @@ public class P10Dragon : MonoBehaviour
     private void Start()
     {
         // Starts the dragon a quarter of the way along the spline, before it flies.
-        Vector3 pos = (Vector3) splineAnimate.Container.EvaluatePosition(.25f);
-        transform.position = pos;
+        transform.position = splineAnimate.Container.EvaluatePosition(.25f);
     }
 
     public void Idle()

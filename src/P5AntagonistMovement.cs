@@ -75,8 +75,7 @@ public class P5AntagonistMovement : MonoBehaviour
         // Too close to the player, it stops horizontally but keeps falling, so it never overtakes.
         if (!IsFarFromPlayer())
         {
-            var newVelocity = new Vector2(0, rb.velocity.y);
-            rb.velocity = newVelocity;
+            rb.velocity = new Vector2(0, rb.velocity.y);
             return;
         }
 
@@ -102,9 +101,7 @@ public class P5AntagonistMovement : MonoBehaviour
 
         // runSpeed is scaled by fixedDeltaTime, so the inspector value is far larger than the
         // resulting units per second.
-        var newVelocityRun = new Vector2(runSpeed * Time.fixedDeltaTime, rb.velocity.y);
-
-        rb.velocity = newVelocityRun;
+        rb.velocity = new Vector2(runSpeed * Time.fixedDeltaTime, rb.velocity.y);
     }
 
     private bool IsFarFromPlayer() => Vector2.Distance(player.transform.position, transform.position) > minDistanceToPlayer;

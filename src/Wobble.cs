@@ -17,8 +17,6 @@ public class Wobble : MonoBehaviour
     [SerializeField] private Transform finalY;
     [SerializeField] private Transform secFinalX;
     [SerializeField] private Transform secFinalY;
-    private Transform tempX;
-    private Transform tempY;
     private bool shouldMove;
 
     [Header("Material")]
@@ -93,9 +91,7 @@ public class Wobble : MonoBehaviour
             }
             else
             {
-                tempX = finalX;
-                finalX = secFinalX;
-                secFinalX = tempX;
+                (finalX, secFinalX) = (secFinalX, finalX);
             }
 
             if (!Mathf.Approximately(transform.position.y, finalY.position.y))
@@ -108,9 +104,7 @@ public class Wobble : MonoBehaviour
             }
             else
             {
-                tempY = finalY;
-                finalY = secFinalY;
-                secFinalY = tempY;
+                (finalY, secFinalY) = (secFinalY, finalY);
             }
         }
     }
